@@ -5,7 +5,7 @@ using System.Security.Cryptography;
 
 namespace MyDrama
 {
-    public class FileIOManager : SingletonMonoBehaviour<FileIOManager>
+    public class FileIOManager : FileIOManagerBase
     {
         #region Depend Variables
 
@@ -35,7 +35,7 @@ namespace MyDrama
         /// <summary>
         /// Returns false instead of throwing on any failure, including a null array.
         /// </summary>
-        public bool Write(string path, byte[] bytes)
+        public override bool Write(string path, byte[] bytes)
         {
             try
             {
@@ -83,7 +83,7 @@ namespace MyDrama
             }
         }
         public bool ReadBinary(IBinaryIOItem item) => ReadBinary(item.Path, item.Read);
-        public bool ReadBinary(string path, Action<BinaryReader> callbackRead)
+        public override bool ReadBinary(string path, Action<BinaryReader> callbackRead)
         {
             try
             {
@@ -101,7 +101,7 @@ namespace MyDrama
         }
 
         public bool WriteBinary(IBinaryIOItem item) => WriteBinary(item.Path, item.Write);
-        public bool WriteBinary(string path, Action<BinaryWriter> callbackWrite)
+        public override bool WriteBinary(string path, Action<BinaryWriter> callbackWrite)
         {
             try
             {
@@ -143,7 +143,7 @@ namespace MyDrama
 
         #region API Functions
 
-        public void CreateDirectory(string path)
+        public override void CreateDirectory(string path)
         {
             // The path is treated as a file path, so this acts on its parent directory.
             var directoryPath = Path.GetDirectoryName(path);
@@ -151,7 +151,7 @@ namespace MyDrama
                 Directory.CreateDirectory(directoryPath);
         }
 
-        public void DeleteDirectory(string path)
+        public override void DeleteDirectory(string path)
         {
             // Deletes the parent directory of the given path recursively, including sibling files.
             var directoryPath = Path.GetDirectoryName(path);
@@ -159,13 +159,13 @@ namespace MyDrama
                 Directory.Delete(directoryPath, recursive: true);
         }
 
-        public bool Exists(string path) => File.Exists(path);
+        public override bool Exists(string path) => File.Exists(path);
 
         public byte[] FileReadAllBytes(string path) => File.ReadAllBytes(path);
 
         public void FileWriteAllBytes(string path, byte[] bytes) => File.WriteAllBytes(path, bytes);
 
-        public void Delete(string path) => File.Delete(path);
+        public override void Delete(string path) => File.Delete(path);
 
         #endregion
     }
